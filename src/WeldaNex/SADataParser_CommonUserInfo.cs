@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace WeldaNex
+{
+	/// <summary>
+	/// release用ユーザー情報パーサー
+	/// </summary>
+	public sealed class SADataParser_CommonUserInfo : SADataParserBase<SADataParser_CommonUserInfo, SAParsedInfo_CommonUserInfo>
+	{
+		public override SADataManager.DB_KIND DBFileKind { get { return SADataManager.DB_KIND.USER; } }
+		public override string TableName{ get { return "USER_INFO_TBL"; } }
+		/// <summary>
+		/// Empty, so updates through this parser set no real columns.
+		/// </summary>
+		public override string[] Columns{ get{ return new string[]{}; }}
+		public override string PKColumn { get { return "ID"; }}
+		/// <summary>
+		/// Key and primary key are the same column, so Parse and ParseByPK run the same lookup.
+		/// </summary>
+		public override string KeyColumn { get { return "ID"; }}
+	}
+}
