@@ -430,12 +430,11 @@ namespace WeldaNex
 			{
 				int type;
 				string[] names = qr.Names;
-				// parse is declared once per row and not reset per column, so a BLOB or NULL
-				// column repeats the previous column's text, or empty for the first column.
-				string parse = string.Empty;
 				Dictionary<string, string> row = new Dictionary<string, string>();
 				foreach(var name in names)
 				{
+					// A BLOB or NULL column reads as empty.
+					string parse = string.Empty;
 					type = qr.GetFieldType(name);
 					switch(type)
 					{

@@ -63,9 +63,8 @@ namespace WeldaNex
 			ParsedInfo parseData = new ParsedInfo();
 
 			var dbDic = getRow(key);
-			// getRow never returns null, so a missing key gives Convert an empty dictionary, and
-			// Convert implementations that index columns then throw KeyNotFoundException.
-			if(dbDic != null)
+			// A key with no row gives an empty dictionary, and then null.
+			if(dbDic != null && dbDic.Count > 0)
 			{
 				parseData.Convert(dbDic);
 				return parseData;
@@ -84,7 +83,7 @@ namespace WeldaNex
 			ParsedInfo parseData = new ParsedInfo();
 
 			var dbDic = getRowPK(pkValue);
-			if(dbDic != null)
+			if(dbDic != null && dbDic.Count > 0)
 			{
 				parseData.Convert(dbDic);
 				return parseData;

@@ -21,16 +21,27 @@ namespace WeldaNex
 
 		public override void Convert(Dictionary<string, string> dbDic)
 		{
-			// The user table parser has no Columns, so only the ID fields are read.
 			_pkValue = dbDic[SADataParser_CommonUserInfo.Instance.PKColumn];
 			_keyValue = dbDic[SADataParser_CommonUserInfo.Instance.KeyColumn];
+
+			_user_id = dbDic["USER_ID"];
+			_passward = dbDic["PASSWARD"];
+			_token = dbDic["TOKEN"];
+			// An empty DB_VERSION (NULL) reads as 0.
+			int.TryParse(dbDic["DB_VERSION"], out _db_version);
 		}
 
 		public override Dictionary<string, string> Revert()
 		{
-			// Returns null, so UpdateRow binds only the key. With an empty Columns list the SET
-			// clause is just "=? ".
-			return null;
+			Dictionary<string, string> container = new Dictionary<string, string>();
+
+			// Keys must match the parser's Columns names so that GetUpdateValues picks them up.
+			container.Add("USER_ID", _user_id);
+			container.Add("PASSWARD", _passward);
+			container.Add("TOKEN", _token);
+			container.Add("DB_VERSION", _db_version.ToString());
+
+			return container;
 		}
 
 		public override void UpdateDB()

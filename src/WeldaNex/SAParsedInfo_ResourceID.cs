@@ -18,8 +18,7 @@ namespace WeldaNex
 			_pkValue = dbDic[SADataParser_ResourceID.Instance.PKColumn];
 			_keyValue = dbDic[SADataParser_ResourceID.Instance.KeyColumn];
 			
-			// Each lookup throws KeyNotFoundException if the row lacks that column, including the
-			// empty row that is returned when no match is found.
+			// Each lookup throws KeyNotFoundException if the row lacks that column.
 			_resourceId = dbDic["RESOURCE_ID"];
 			_resourceName = dbDic["RESOURCE_NAME"];
 			_atlas = dbDic["ATLAS"];
