@@ -10,15 +10,21 @@ using Xunit;
 /// <summary>A fresh world for each test: an empty scene, new temporary folders, static state cleared.</summary>
 static class World
 {
-	public static string Folder;
+	/// <summary>One folder a run: SADataManager fixes its databases' folders when first used.</summary>
+	public static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
 
 	public static void Reset()
 	{
 		Engine.Reset();
 		Resources.Clear();
-		Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Application.persistentDataPath = Path.Combine(Folder, "persistent");
 		Application.temporaryCachePath = Path.Combine(Folder, "cache");
+		var databases = (System.Collections.IDictionary)typeof(SADataManager).GetField("_dbInfoTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		foreach (SADataManager.DBInfo info in databases.Values) info.Close();
+		if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+		Directory.CreateDirectory(Application.persistentDataPath);
+		Directory.CreateDirectory(Application.temporaryCachePath);
+		SetStatic(typeof(PlayerPrefs), "_loadedFrom", null);
 		Application.isPlaying = true;
 		Time.deltaTime = Host.FrameTime;
 		AudioListener.volume = 1f;
