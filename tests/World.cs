@@ -13,15 +13,20 @@ static class World
 	/// <summary>One folder a run: SADataManager fixes its databases' folders when first used.</summary>
 	public static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
 
-	public static void Reset()
+	/// <summary>What the game printed since the last reset.</summary>
+	public static StringWriter Log = new StringWriter();
+
+	public static void Reset(bool keepFiles = false)
 	{
+		Log = new StringWriter();
+		Console.SetOut(Log);
 		Engine.Reset();
 		Resources.Clear();
 		Application.persistentDataPath = Path.Combine(Folder, "persistent");
 		Application.temporaryCachePath = Path.Combine(Folder, "cache");
 		var databases = (System.Collections.IDictionary)typeof(SADataManager).GetField("_dbInfoTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		foreach (SADataManager.DBInfo info in databases.Values) info.Close();
-		if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+		if (Directory.Exists(Folder) && !keepFiles) Directory.Delete(Folder, true);
 		Directory.CreateDirectory(Application.persistentDataPath);
 		Directory.CreateDirectory(Application.temporaryCachePath);
 		SetStatic(typeof(PlayerPrefs), "_loadedFrom", null);
@@ -37,9 +42,9 @@ static class World
 	}
 
 	/// <summary>Boots the example's scene and runs until the boot screen's page is shown.</summary>
-	public static void Boot(string screen = "RES_ID_UISCREENTOP")
+	public static void Boot(string screen = "RES_ID_UISCREENTOP", bool keepFiles = false)
 	{
-		Reset();
+		Reset(keepFiles);
 		Host.Setup(screen, 1);
 		Host.Wait(3);
 	}
