@@ -13,6 +13,7 @@ public static class Program
 			if (args[i] == "--boot") boot = args[i + 1];
 			else if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
 		}
+		Host.RealTime = true;
 		Host.Setup(boot, seed);
 		string line;
 		while ((line = Console.ReadLine()) != null)

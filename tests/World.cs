@@ -32,6 +32,7 @@ static class World
 		SetStatic(typeof(PlayerPrefs), "_loadedFrom", null);
 		Application.isPlaying = true;
 		Time.deltaTime = Host.FrameTime;
+		Host.RealTime = false;
 		AudioListener.volume = 1f;
 		Social.Active = null;
 		MobileNativeRateUs.Answer(MNDialogResult.CLOSED);

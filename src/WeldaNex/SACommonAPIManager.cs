@@ -19,10 +19,16 @@ public class SACommonAPIManager : SAManagerBase<SACommonAPIManager>
 	
 	public static void CheckRegenerateToken(Dictionary<string, string> parsedJSON)
 	{
+		// A response that carries a new token replaces the stored one.
+		if (parsedJSON.ContainsKey("token"))
+			UpdateRequestToken(parsedJSON["token"]);
 	}
 	
 	public static void UpdateRequestToken(string newToken)
 	{
+		SAParsedInfo_CommonUserInfo userInfo = SADataParser_CommonUserInfo.Instance.ParseFirst();
+		userInfo._token = newToken;
+		userInfo.UpdateDB();
 	}
 	
 	//リクエスト用トークンを取得

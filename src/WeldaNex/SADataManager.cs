@@ -278,9 +278,8 @@ namespace WeldaNex
 		/// <param name="dbkind">DLするファイルの種類</param>
 		public static IEnumerator DownloadAndSaveDB(DB_KIND dbkind)
 		{
-			// The request is made with GetDBFilePath, a local path, and the result is saved back
-			// to that same path.
-			WWW www = SAWWWManager.Download(GetDBFilePath(dbkind), null);
+			// The file is requested from the server's URL and saved over the local path.
+			WWW www = SAWWWManager.Download(GetDBFileURL(dbkind), null);
 			yield return www;
 
 			// Only a download without an error overwrites the local file. A failure leaves the old

@@ -78,12 +78,12 @@ public class SAWWWManager : SAManagerBase<SAWWWManager>
 			// starts.
 			yield return new WaitForSeconds(1);
 
-			if (www.isDone) {
-				yield break;
-			}
 			if (!string.IsNullOrEmpty(www.error)) {
 				if( downloadErrorCallBack != null )
 					downloadErrorCallBack( www, "error : " + www.error);
+				yield break;
+			}
+			if (www.isDone) {
 				yield break;
 			}
 			if(www.progress == progress){
@@ -113,12 +113,12 @@ public class SAWWWManager : SAManagerBase<SAWWWManager>
 		{
 			yield return new WaitForSeconds(1);
 		
-			if (www.isDone) {
-				yield break;
-			}
 			if (!string.IsNullOrEmpty(www.error)) {
 				if( formErrorCallBack != null )
 					formErrorCallBack( form, www, "error : " + www.error);
+				yield break;
+			}
+			if (www.isDone) {
 				yield break;
 			}
 			if(www.progress == progress){
