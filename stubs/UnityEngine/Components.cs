@@ -39,8 +39,9 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Animator parameters. The clips are engine content: a prefab may list events (parameter,
-	/// seconds, method) that are sent to the object when that bool turns true or trigger is set,
-	/// after those seconds at the Animator's speed, as a clip's animation event would be.
+	/// seconds, method) that are sent to the object when that bool turns true or trigger is set
+	/// (or, for a parameter written "!name", when that bool turns false), after those seconds at
+	/// the Animator's speed, as a clip's animation event would be.
 	/// </summary>
 	public sealed class Animator : Behaviour
 	{
@@ -62,7 +63,7 @@ namespace UnityEngine
 			bool old;
 			_bools.TryGetValue(name, out old);
 			_bools[name] = value;
-			if (value && !old) Animation.Play(this, name);
+			if (value != old) Animation.Play(this, value ? name : "!" + name);
 		}
 		public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
 		public void SetTrigger(string name) { _triggers.Add(name); Animation.Play(this, name); }
