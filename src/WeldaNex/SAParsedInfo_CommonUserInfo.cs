@@ -27,8 +27,7 @@ namespace WeldaNex
 			_user_id = dbDic["USER_ID"];
 			_passward = dbDic["PASSWARD"];
 			_token = dbDic["TOKEN"];
-			// An empty DB_VERSION (NULL) reads as 0.
-			int.TryParse(dbDic["DB_VERSION"], out _db_version);
+			_db_version = int.Parse(dbDic["DB_VERSION"]);
 		}
 
 		public override Dictionary<string, string> Revert()
