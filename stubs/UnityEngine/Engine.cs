@@ -52,7 +52,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Input.BeginFrame();
 			GUI.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb._awoken && !mb._started && mb.enabled && !mb._destroyed)
 				{
 					mb._started = true;
@@ -60,12 +60,12 @@ namespace UnityEngine
 					if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
 				}
 			Physics2D.Step();
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb._started && mb.enabled && !mb._destroyed) Send(mb, "Update");
 			foreach (Coroutine co in _coroutines.ToList())
 				if (!co._done && Ready(co)) Advance(co);
 			Animation.Step();
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb._started && mb.enabled && !mb._destroyed) Send(mb, "OnGUI");
 			DestroyPending();
 		}
@@ -73,13 +73,14 @@ namespace UnityEngine
 		/// <summary>Sends a message (OnApplicationPause, OnApplicationQuit ...) to every live behaviour.</summary>
 		internal static void Broadcast(string method, params object[] args)
 		{
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb._awoken && !mb._destroyed) Send(mb, method, args);
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		/// <summary>The components of that type on live objects, in the order the objects were made.</summary>
+		internal static List<T> Live<T>() where T : Component
 		{
-			return _objects.Where(o => !o._destroyed).SelectMany(o => o._components.OfType<MonoBehaviour>()).ToList();
+			return _objects.Where(o => !o._destroyed).SelectMany(o => o._components.OfType<T>()).Where(c => !c._destroyed).ToList();
 		}
 
 		internal static Object Find(Type type)

@@ -16,10 +16,9 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			List<GameObject> live = Engine._objects.Where(o => !o._destroyed).ToList();
-			foreach (Rigidbody2D body in live.SelectMany(o => o.GetComponents<Rigidbody2D>()))
+			foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>())
 				body.transform.position = body.transform.position + (Vector3)(body.velocity * Time.deltaTime);
-			List<BoxCollider2D> boxes = live.SelectMany(o => o.GetComponents<BoxCollider2D>()).Where(b => b.enabled).ToList();
+			List<BoxCollider2D> boxes = Engine.Live<BoxCollider2D>().Where(b => b.enabled).ToList();
 			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
