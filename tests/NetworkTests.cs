@@ -43,13 +43,7 @@ public class NetworkTests : IDisposable
 	void StopServer() { _server.Dispose(); _server = null; }
 
 	/// <summary>Runs frames in real time until the condition holds.</summary>
-	static void RunUntil(Func<bool> condition, float seconds = 5f)
-	{
-		Host.RealTime = true;
-		for (int i = 0; i < seconds * 60 && !condition(); i++) Host.Frames(1);
-		Host.RealTime = false;
-		Assert.True(condition());
-	}
+	static void RunUntil(Func<bool> condition, float seconds = 5f) { World.RunUntil(condition, seconds, true); }
 
 	[Fact]
 	public void J16_app_information_posts_the_login_fields_and_stores_a_new_token()

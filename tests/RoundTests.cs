@@ -11,11 +11,7 @@ public class RoundTests
 	static string Label(string name) { return Host.Live<UILabel>().Single(l => l.name == name).text; }
 	static bool Playing(string name) { return Host.Live<AudioSource>().Any(a => a.name == name + "(Clone)" && a.isPlaying); }
 
-	static void WaitFor(Func<bool> condition, float seconds = 30f)
-	{
-		for (int i = 0; i < seconds * 60 && !condition(); i++) Engine.Step();
-		Assert.True(condition());
-	}
+	static void WaitFor(Func<bool> condition, float seconds = 30f) { World.RunUntil(condition, seconds); }
 
 	/// <summary>From the top page into the main game, through the tutorial, until the runner may be stopped.</summary>
 	static void StartRound(Action onTop = null)

@@ -50,6 +50,15 @@ static class World
 		Host.Wait(3);
 	}
 
+	/// <summary>Runs frames until the condition holds, at most that many seconds of game time; in real time for downloads.</summary>
+	public static void RunUntil(Func<bool> condition, float seconds, bool realTime = false)
+	{
+		Host.RealTime = realTime;
+		for (int i = 0; i < seconds * 60 && !condition(); i++) Host.Frames(1);
+		Host.RealTime = false;
+		Assert.True(condition());
+	}
+
 	public static void SetStatic(Type type, string field, object value)
 	{
 		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
