@@ -28,13 +28,15 @@ public class SettingsTests
 	{
 		World.Reset();
 		Assert.Equal("Settings", SAFolderManager.GetResFolderPath(DIRECTORY_ENUM.SETTINGS));
+		Assert.Equal("", SAFolderManager.GetResFolderPath(DIRECTORY_ENUM.APP_RESOURCES));
+		Assert.Null(SAFolderManager.GetResFolderPath(DIRECTORY_ENUM.PLUGINS));
 		Assert.Equal("Assets/Plugins", SAFolderManager.GetAssetsFolderPath(DIRECTORY_ENUM.PLUGINS));
 		Assert.Equal(Application.dataPath + "/Plugins", SAFolderManager.GetIOPath(DIRECTORY_ENUM.PLUGINS));
 		Assert.Equal("Assets/Plugins", SAFolderManager.IOPathToAssetsPath(Application.dataPath + "/Plugins"));
 		Assert.Null(SAFolderManager.IOPathToAssetsPath("/elsewhere/Plugins"));
 		Assert.Null(SAFolderManager.AssetsPathToIOPath("Plugins"));
-		Assert.Equal("Assets/Resources/Resources/X", SAFolderManager.ResourcesPathToAssetsPath("Resources/X"));
-		Assert.Null(SAFolderManager.ResourcesPathToAssetsPath("X"));
+		Assert.Equal("Assets/Resources/Settings/X", SAFolderManager.ResourcesPathToAssetsPath("Settings/X"));
+		Assert.Null(SAFolderManager.ResourcesPathToAssetsPath("Assets/Resources/X"));
 		string folder = World.Folder + "/made";
 		SAFolderManager.CreateFolderSafety(folder);
 		Assert.True(System.IO.Directory.Exists(folder));

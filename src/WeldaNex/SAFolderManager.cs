@@ -85,9 +85,9 @@ namespace WeldaNex{
 		/// <returns>AssetsPath</returns>
 		/// <param name="resourcesPath">ResourcesPath</param>
 		public static string ResourcesPathToAssetsPath(string resourcesPath){
-			// This only checks that "Resources" appears somewhere. Example: "Resources/X" gives
-			// "Assets/Resources/Resources/X".
-			if(resourcesPath.Contains("Resources")) return "Assets/Resources/" + resourcesPath;
+			// A path that still names a Resources folder is not relative to one. Example: "X" gives
+			// "Assets/Resources/X".
+			if(!("/" + resourcesPath + "/").Contains("/Resources/")) return "Assets/Resources/" + resourcesPath;
 			else Debug.LogError( resourcesPath + " is not resourcesPath" );
 			return null;
 		}
@@ -99,9 +99,12 @@ namespace WeldaNex{
 		/// <param name="assetsPath">アセットフォルダから</param>
 		public static string AssetsPathToResourcesPath(string assetsPath){
 			// Keeps what follows the first "/Resources/". Example:
-			// "Assets/_ApplicationRoot/Resources/Settings" gives "Settings". A path with no
-			// "/Resources" gives the input minus its first 10 characters.
-			return assetsPath.Substring(assetsPath.IndexOf("/Resources") + ("/Resources/").Length );
+			// "Assets/_ApplicationRoot/Resources/Settings" gives "Settings", and the Resources
+			// folder itself gives "". A path with no Resources folder logs an error and gives null.
+			string path = assetsPath + "/";
+			if(path.Contains("/Resources/")) return path.Substring(path.IndexOf("/Resources/") + ("/Resources/").Length ).TrimEnd('/');
+			else Debug.LogError( assetsPath + " is not in Resources" );
+			return null;
 		}
 		
 		/// <summary>
