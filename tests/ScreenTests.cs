@@ -164,6 +164,7 @@ public class ScreenTests
 		Assert.Equal(new[] { "UIScreenTop", "UIPageOption" }, Contents());
 		stack.BackPage();
 		Host.Wait(1f);
-		Assert.Equal(new[] { "UIScreenTop" }, Contents());
+		Assert.Equal(new[] { "UIScreenTop", "UIPageOption" }, Contents());
+		Assert.True(Button("btn_back").isEnabled);
 	}
 }

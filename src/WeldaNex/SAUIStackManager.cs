@@ -135,6 +135,11 @@ namespace WeldaNex {
 				OutLog("BackPage:Called failed");
 				return;
 			}
+			//rootページなら何もしない
+			if (_stackPageList.Count == 0) {
+				OutLog("BackPage:root page");
+				return;
+			}
 
 			_state = STATE_ID.CHANGE_CALLED;
 			OutLog("BackPage:Called");
@@ -146,7 +151,7 @@ namespace WeldaNex {
 			}
 			//現在のページを削除。rootページなら何もしない
 			if (_stackPageList.Count == 0) {             
-				// With an empty stack, the current page is removed and no page replaces it.
+				// Not reached: BackPage returns above on the root page.
 				_currentPage = null;
 			} else if (backAll) {
 				//保存リストから再アクティベート
