@@ -31,9 +31,10 @@ public class DataTests
 		SADataManager.execUpdateSQLWithPreparedStatement("T", new[] { "NAME", "N" }, new[] { "x", "7", "1" }, new[] { "ID = ?" });
 		SADataManager.execUpdateSQLWithPreparedStatement("T", "NAME=? ", new[] { "y", "2" }, "ID = ?");
 		SADataManager.execUpdateSQL("T", "N=3 ", "ID = 2");
+		SADataManager.execUpdateSQL("T", new[] { "N=N+1" }, new[] { "ID = 1" });
 		rows = SADataManager.execSelectSQL(SADataManager.DB_KIND.USER, "SELECT * FROM T WHERE ID >= ? ORDER BY ID;", new[] { "1" });
 		Assert.Equal("x", rows[0]["NAME"]);
-		Assert.Equal("7", rows[0]["N"]);
+		Assert.Equal("8", rows[0]["N"]);
 		Assert.Equal("y", rows[1]["NAME"]);
 		Assert.Equal("3", rows[1]["N"]);
 

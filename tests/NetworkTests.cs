@@ -133,6 +133,14 @@ public class NetworkTests : IDisposable
 		RunUntil(() => World.Log.ToString().Contains("save : RESOURCE_ID"));
 		Assert.Equal(File.ReadAllBytes(Path.Combine(_www, "db/resource_id")), File.ReadAllBytes(local));
 		Assert.Equal("/db/resource_id", _server.Requests.Single().Path);
+
+		SASystemManager.Instance.StartCoroutine(SADataManager.Open());
+		RunUntil(() => SADataManager.IsInit);
+		SADataParser_CommonUserInfo.Instance.UpdateCellPK("1", "DB_VERSION", "2");
+		SASystemManager.Instance.StartCoroutine(SADataManager.Open());
+		RunUntil(() => SADataManager.IsInit);
+		Assert.Equal(2, SADataManager.DBInfo._DBVer);
+		Assert.Equal("served", SADataParser_ResourceID.Instance.Parse("RES_ID_UISCREENTOP")._atlas);
 	}
 
 	[Fact]

@@ -92,8 +92,8 @@ namespace WeldaNex
 				string openPath = versionPathName;
 				Debug.Log("DBオープンパス:" + openPath);
 
-				// If the versioned file is missing, the bundled copy is written to the unversioned
-				// name and opened from there.
+				// If the versioned file is missing, the unversioned name is opened. The bundled copy
+				// is written there only when that file is missing too, so a downloaded one is kept.
 				if(!File.Exists(openPath))
 				{
 					string dbpath = Application.streamingAssetsPath + "/" + _baseName;
@@ -102,12 +102,11 @@ namespace WeldaNex
 				
 					// On Android the streaming assets sit inside the package and cannot be read by
 					// File.Copy, so they are fetched through WWW instead.
-					if(Application.platform != RuntimePlatform.Android)
+					if(!File.Exists(openPath) && Application.platform != RuntimePlatform.Android)
 					{
-						// Overwrites any existing unversioned file with the bundled one.
 						File.Copy(dbpath, openPath, true);
 					}
-					else
+					else if(!File.Exists(openPath))
 					{
 						WWW www = new WWW(dbpath);
 						yield return www; 
@@ -390,9 +389,10 @@ namespace WeldaNex
 		public static void execUpdateSQL(string table, string[] column, string[] where, DB_KIND kind = DB_KIND.USER)
 		{
 			string queryWhere = string.Join(" AND ", where);
-			// This overload binds nothing, so any "?" here stays unbound.
-			string queryColumns = string.Join("=?, ", column);
-			queryColumns += "=? "; // 最後の文字を追加
+			// This overload binds nothing, so each column term carries its value: {"A=1","B=2"}
+			// gives "A=1, B=2 ".
+			string queryColumns = string.Join(", ", column);
+			queryColumns += " "; // 最後の文字を追加
 
 			execUpdateSQL(table, queryColumns, queryWhere, kind);
 		}
