@@ -149,6 +149,9 @@ public class ResourceTests
 		Assert.Same(Resources.Load("UI/Page/UIPageOption"), page);
 		Sprite walk = (Sprite)Load("RES_ID_ICON_WALK", typeof(Sprite));
 		Assert.Equal("walk", walk.name);
+		Resources.Register("Sprite/Walk", new Sprite("walk"));
+		SADataParser_ResourceID.Instance.UpdateCell("RES_ID_ICON_WALK", "PATH", "Sprite/Walk");
+		Assert.Equal("walk", ((Sprite)Load("RES_ID_ICON_WALK", typeof(Sprite))).name);
 		Assert.Null(Load("RES_ID_NOTHING", typeof(GameObject)));
 		Assert.Contains("Error: ResourceIDテーブルに存在しないIDです", World.Log.ToString());
 	}

@@ -166,9 +166,17 @@ public class NetworkTests : IDisposable
 		Assert.True(log.IndexOf("Unloadui") < log.IndexOf("LoadURL http://127.0.0.1:8780/bundle/extra.unity3d"));
 		Assert.Contains("Unloadextra", log);
 
+		object failed = "none", waiting = "none";
+		SADataParser_ResourceID.Instance.UpdateCell("RES_ID_UIPAGEOPTION", "BUNDLE_NAME", "gone");
+		SADataManager.execInsertSQL("VERSION", new[] { "BUNDLE_NAME", "SUBFOLDER", "VERSION", "DISUSE" }, new[] { "gone", "", "1", "0" }, false, SADataManager.DB_KIND.VERSION);
+		SAResourceManager.GetObject("RES_ID_UIPAGEOPTION", typeof(GameObject), (id, o) => failed = o);
+		SAResourceManager.GetObject("RES_ID_UIPAGEOPTION", typeof(GameObject), (id, o) => waiting = o);
+		RunUntil(() => failed == null && waiting == null);
+		SADataParser_ResourceID.Instance.UpdateCell("RES_ID_UIPAGEOPTION", "BUNDLE_NAME", "ui");
+
 		object again = null;
 		SAResourceManager.GetObject("RES_ID_UIPAGEOPTION", typeof(GameObject), (id, o) => again = o);
 		RunUntil(() => again != null);
-		Assert.Equal(2, _server.Requests.Length);
+		Assert.Equal(4, _server.Requests.Length);
 	}
 }

@@ -270,12 +270,12 @@ namespace WeldaNex{
 
 					}
 					// The last user unloads the bundle with Unload(false), which keeps objects
-					// already loaded from it alive.
+					// already loaded from it alive. A failed download left no bundle to unload.
 					_bundleRequestTable[ resInfo._bundleName ]--;
 					if(_bundleRequestTable[ resInfo._bundleName ] == 0 ){
 
 						Debug.Log("Unload" + resInfo._bundleName );
-						((AssetBundle)_bundleQueTable[resInfo._bundleName]).Unload(false);
+						if(_bundleQueTable.Keys.Contains( resInfo._bundleName )) ((AssetBundle)_bundleQueTable[resInfo._bundleName]).Unload(false);
 						Resources.UnloadUnusedAssets();
 						_bundleQueTable[resInfo._bundleName] = null;
 						_bundleQueTable.Remove(resInfo._bundleName);
@@ -287,7 +287,7 @@ namespace WeldaNex{
 						// name matches _resourceName is picked.
 						UnityEngine.Object[] res = Resources.LoadAll( resInfo._path, type );
 						// Cannot cast from source type to destination type.対策
-						if ( res.Length > 2 ) result = res.FirstOrDefault(obj => obj.name == resInfo._resourceName);
+						if ( res.Length > 0 ) result = res.FirstOrDefault(obj => obj.name == resInfo._resourceName);
 						else Debug.LogError( "error broken Sprite" );
 					}
 					else{
@@ -364,12 +364,13 @@ namespace WeldaNex{
 				if(info._atlas == string.Empty) callback(info._resourceId,assetBundle.Load( info._resourceName, type ));
 				else callback(info._resourceId,assetBundle.Load( info._atlas, type ));
 
-				// On error the placeholder stays null, and the callback is not called, so the
-				// result stays null.
 				_bundleQueTable[info._bundleName] = assetBundle;
 
 			} else {
+				// On error the callback is not called, so the result stays null, and the placeholder
+				// is removed, so a waiting request downloads the bundle again.
 				Debug.LogError( "error load asset bundle(" + wwwObj.error + ")" );
+				_bundleQueTable.Remove( info._bundleName );
 			}
 			wwwObj.Dispose();
 			wwwObj = null;
