@@ -45,6 +45,15 @@ public class AudioTests
 		SAAudioManager.Stop("RES_ID_BGM_TITLE");
 		Host.Wait(0.05f);
 		Assert.Equal(AUDIO_STATAS.STOP, title.States);
+
+		SAAudioManager.Play("RES_ID_BGM_GAME");
+		Host.Wait(0.1f);
+		SAAudioManager.Stop("RES_ID_BGM_GAME", true, 1f);
+		Host.Wait(0.5f);
+		SAAudioManager.Play("RES_ID_BGM_GAME");
+		Host.Wait(1f);
+		Assert.Equal("RES_ID_BGM_GAME", SAAudioManager.GetCurrentBGMResID());
+		Assert.Contains(Players("RES_ID_BGM_GAME"), p => p.States == AUDIO_STATAS.PLAY);
 	}
 
 	[Fact]

@@ -242,8 +242,8 @@ namespace WeldaNex
 			foreach(KeyValuePair<string, AudioData> releasePair in releaseTargetList)
 			{
 				SAAudioManager.ReleaseRegistration( releasePair.Key, releasePair.Value._audioPlayer );
-				// This destroys the SAAudioPlayer component, not its GameObject.
-				Object.Destroy( releasePair.Value._audioPlayer );
+				// The player's whole object goes, with its AudioSource.
+				Object.Destroy( releasePair.Value._audioPlayer.gameObject );
 			}
 		}
 
@@ -314,22 +314,23 @@ namespace WeldaNex
 			if( audioPlayer.States == AUDIO_STATAS.STOP )
 			{ yield break; }
 
+			// The music is no longer current from the stop on, so a Play of it during a fade-out
+			// starts it again.
+			if(audioPlayer == SAAudioManager.Instance._currentBGMPlayer)
+			{
+				SAAudioManager.Instance._currentBGMPlayer = null;
+			}
 			if( useFade == true )
 			{
 				audioPlayer.FadeOut( fadeTime );
 
-				// Waits one frame per iteration until the fade-out sets STOP, so the current-music
-				// reference is cleared only after the fade ends.
+				// Waits one frame per iteration until the fade-out sets STOP.
 				while( audioPlayer.States != AUDIO_STATAS.STOP )
 				{ yield return 0; }
 			}
 			else
 			{
 				audioPlayer.Stop();
-			}
-			if(audioPlayer == SAAudioManager.Instance._currentBGMPlayer)
-			{
-				SAAudioManager.Instance._currentBGMPlayer = null;
 			}
 		}
 
