@@ -32,10 +32,9 @@ namespace WeldaNex
 		/// </summary>
 		public static void CreateInstance(){
 			if( Instance == null ){
-				// DontDestroyOnLoad is called on the new root object before it is put under
-				// ManagerRoot.
+				// ManagerRoot is kept across scene loads, and with it the new object put under it.
 				_instance =	new GameObject(typeof(T).Name).AddComponent<T>();
-				DontDestroyOnLoad( _instance.gameObject );
+				DontDestroyOnLoad( ManagerRoot.gameObject );
 				/// ManagerRootを参照するので後に持ってる
 				_instance.CacheTransform.parent = ManagerRoot;
 			}

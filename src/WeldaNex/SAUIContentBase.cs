@@ -255,7 +255,7 @@ namespace WeldaNex {
 				}
 				break;
 			case UI_STATE_ID.DELETE_WAIT:
-				if (IsShow)
+				if (!IsShow)
 					_state = UI_STATE_ID.DELETE;
 				break;
 			// DELETE is terminal; nothing here leaves it.

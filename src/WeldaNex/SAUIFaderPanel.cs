@@ -59,7 +59,9 @@ namespace WeldaNex{
 						_faderIsIdle = true;
 						// Turning off the collider at zero alpha stops the hidden panel from
 						// catching raycasts.
-						collider.enabled = false;
+						if (collider) {
+							collider.enabled = false;
+						}
 					}
 				}
 			} else {
