@@ -135,24 +135,20 @@ namespace WeldaNex {
 				OutLog("BackPage:Called failed");
 				return;
 			}
-			//rootページなら何もしない
-			if (_stackPageList.Count == 0) {
-				OutLog("BackPage:root page");
-				return;
-			}
 
 			_state = STATE_ID.CHANGE_CALLED;
 			OutLog("BackPage:Called");
 			//現在のページに対しHide命令（カレントページを保存リストへ移動）
 
-			if (_currentPage != null) {
+			if (_currentPage != null && _stackPageList.Count != 0) {
 				_currentPage.setRootUIEnable(false);
 				_removePageList.Add(_currentPage);
 			}
 			//現在のページを削除。rootページなら何もしない
 			if (_stackPageList.Count == 0) {             
-				// Not reached: BackPage returns above on the root page.
-				_currentPage = null;
+				// With an empty stack, the root page stays shown and the manager is idle again.
+				_state = STATE_ID.IDLE_SHOW;
+				return;
 			} else if (backAll) {
 				//保存リストから再アクティベート
 				_currentPage = _stackPageList.First();                //保存リスト(0)からページのアクティベート
