@@ -7,7 +7,7 @@ using Xunit;
 public class BootTests
 {
 	[Fact]
-	public void J1_boot_copies_and_opens_the_databases_and_shows_the_top_screen_with_its_page_and_bgm()
+	public void Boot_copies_and_opens_the_databases_and_shows_the_top_screen_with_its_page_and_bgm()
 	{
 		World.Boot();
 		Assert.True(SADataManager.IsInit);

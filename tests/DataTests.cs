@@ -16,7 +16,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void J15_sql_helpers_insert_replace_update_delete_drop_and_select()
+	public void Sql_helpers_insert_replace_update_delete_drop_and_select()
 	{
 		OpenDatabases();
 		SADataManager.execCreateTableSQL("T", new[] { "ID INTEGER PRIMARY KEY", "NAME", "N" });

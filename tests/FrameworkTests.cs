@@ -11,7 +11,7 @@ public class AudioTests
 	static float Volume(string resID) { return Player(resID).GetComponent<AudioSource>().volume; }
 
 	[Fact]
-	public void J13_play_and_stop_with_and_without_fade_and_the_bgm_switch()
+	public void Play_and_stop_with_and_without_fade_and_the_bgm_switch()
 	{
 		World.Boot();
 		SAAudioPlayer title = Player("RES_ID_BGM_TITLE");
@@ -148,7 +148,7 @@ public class ResourceTests
 	}
 
 	[Fact]
-	public void J14_get_object_loads_prefabs_and_sheet_sprites_and_gives_null_for_an_unknown_id()
+	public void Get_object_loads_prefabs_and_sheet_sprites_and_gives_null_for_an_unknown_id()
 	{
 		World.Boot();
 		object page = null;
@@ -230,7 +230,7 @@ public class ResourceTests
 public class UIPartTests
 {
 	[Fact]
-	public void J18_fader_panel_fills_and_clears_and_turns_its_collider_off()
+	public void Fader_panel_fills_and_clears_and_turns_its_collider_off()
 	{
 		World.Reset();
 		GameObject go = new GameObject("Fader");

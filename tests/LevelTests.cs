@@ -3,7 +3,7 @@ using Xunit;
 public class LevelTests
 {
 	[Fact]
-	public void J5_level_tables_walk_cumulative_weights_and_flag_special_levels()
+	public void Level_tables_walk_cumulative_weights_and_flag_special_levels()
 	{
 		Assert.False(new TargetLevelData(TARGET_LEVEL.LEVEL_1).getSpecialFlg());
 		Assert.False(new TargetLevelData(TARGET_LEVEL.LEVEL_2).getSpecialFlg());

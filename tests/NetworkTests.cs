@@ -46,7 +46,7 @@ public class NetworkTests : IDisposable
 	static void RunUntil(Func<bool> condition, float seconds = 5f) { World.RunUntil(condition, seconds, true); }
 
 	[Fact]
-	public void J16_app_information_posts_the_login_fields_and_stores_a_new_token()
+	public void App_information_posts_the_login_fields_and_stores_a_new_token()
 	{
 		SAApiAppInfo info = null;
 		bool? error = null;
@@ -118,7 +118,7 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void J15_a_downloaded_database_replaces_the_local_one_and_a_failed_one_leaves_it()
+	public void A_downloaded_database_replaces_the_local_one_and_a_failed_one_leaves_it()
 	{
 		string local = SADataManager.GetDBFilePath(SADataManager.DB_KIND.RESOURCE_ID);
 		SADataManager.CloseDB();
@@ -144,7 +144,7 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void J14_bundles_download_by_version_wait_for_the_open_limit_share_and_unload()
+	public void Bundles_download_by_version_wait_for_the_open_limit_share_and_unload()
 	{
 		SAGameSettings.Instance.enableAssetBundle = true;
 		SAGameSettings.Instance.maxBundleOpenCount = 1;

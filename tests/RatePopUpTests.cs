@@ -14,7 +14,7 @@ public class RatePopUpTests
 	}
 
 	[Fact]
-	public void J10_count_mode_prompts_on_the_LaterTime_th_call_and_rated_stops_it()
+	public void Count_mode_prompts_on_the_LaterTime_th_call_and_rated_stops_it()
 	{
 		RatePopUp popUp = PopUp();
 		popUp.CraeteRateUsPopUp();

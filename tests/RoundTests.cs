@@ -32,7 +32,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void J4_a_hit_scores_plays_success_and_starts_the_next_round()
+	public void A_hit_scores_plays_success_and_starts_the_next_round()
 	{
 		StartRound();
 		GameObject first = Host.Live<MainGameGenerator>().Single().CurrentTarget;
@@ -51,7 +51,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void J4_a_miss_stops_the_bgm_plays_a_voice_and_the_runner_dashes_off_and_falls()
+	public void A_miss_stops_the_bgm_plays_a_voice_and_the_runner_dashes_off_and_falls()
 	{
 		StartRound();
 		Host.Command("tap");
@@ -67,7 +67,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void J4_without_a_tap_the_runner_falls_and_the_result_opens()
+	public void Without_a_tap_the_runner_falls_and_the_result_opens()
 	{
 		StartRound();
 		WaitFor(() => Host.Live<MainGameResult>().Any());
@@ -76,7 +76,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void J5_the_level_follows_the_score_and_new_targets_take_it()
+	public void The_level_follows_the_score_and_new_targets_take_it()
 	{
 		StartRound();
 		MainGameScore score = Host.Live<MainGameScore>().Single();
@@ -122,7 +122,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void J6_result_keeps_and_reports_the_high_score_continue_restarts_back_returns_to_top()
+	public void Result_keeps_and_reports_the_high_score_continue_restarts_back_returns_to_top()
 	{
 		StartRound(() => Host.Click("btn_ranking"));
 		Hit();

@@ -17,7 +17,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J2_top_page_shows_the_high_score_and_switches_the_sound_for_the_next_start()
+	public void Top_page_shows_the_high_score_and_switches_the_sound_for_the_next_start()
 	{
 		World.Reset();
 		PlayerPrefs.SetInt("HIGH_SCORE", 7);
@@ -40,7 +40,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J3_screens_change_through_the_fader_and_pages_stack_and_go_back()
+	public void Screens_change_through_the_fader_and_pages_stack_and_go_back()
 	{
 		World.Boot();
 		Click("btn_Book");
@@ -71,7 +71,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J7_picture_book_names_seen_motions_and_blacks_out_the_others()
+	public void Picture_book_names_seen_motions_and_blacks_out_the_others()
 	{
 		World.Reset();
 		PlayerPrefs.SetInt("walkMotionFlg", 1);
@@ -90,7 +90,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J8_J9_ranking_signs_in_and_shows_the_leaderboard_and_the_ad_wall_opens()
+	public void Ranking_signs_in_and_shows_the_leaderboard_and_the_ad_wall_opens()
 	{
 		World.Boot();
 		Click("btn_ranking", 0.5f);
@@ -102,7 +102,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J10_J11_J12_sample_gui_prompts_and_resets_review_analytics_and_banner_report()
+	public void Sample_gui_prompts_and_resets_review_analytics_and_banner_report()
 	{
 		World.Boot();
 		for (int i = 0; i < 3; i++) Host.Command("gui ポップアップ出す");
@@ -126,7 +126,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J19_buttons_work_only_on_the_active_unstacked_page_and_stacked_pages_draw_deeper()
+	public void Buttons_work_only_on_the_active_unstacked_page_and_stacked_pages_draw_deeper()
 	{
 		World.Boot();
 		UIButton sound = Button("btn_Sound");

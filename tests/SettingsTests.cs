@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsTests
 {
 	[Fact]
-	public void J17_settings_asset_loads_through_resources_and_by_asset_path()
+	public void Settings_asset_loads_through_resources_and_by_asset_path()
 	{
 		World.Reset();
 		foreach (bool playing in new[] { true, false })
