@@ -91,12 +91,12 @@ namespace WeldaNex{
 					if(Application.isPlaying){
 						// In play mode the path is relative to Resources. Example:
 						// "Settings/SAGameSettings".
-						instance = Resources.Load<SAGameSettings>( ResourcePath ) as SAGameSettings;
+						instance = Resources.Load<SAGameSettings>( ResourcePath );
 					}
 					else{
 						// Outside play mode it loads by asset path. Example:
 						// "Assets/_ApplicationRoot/Resources/Settings/SAGameSettings.asset".
-						instance = Resources.LoadAssetAtPath<SAGameSettings>( AssetsPath ) as SAGameSettings;
+						instance = Resources.LoadAssetAtPath<SAGameSettings>( AssetsPath );
 					}
 				}
 				return instance;

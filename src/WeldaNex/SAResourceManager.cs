@@ -275,7 +275,7 @@ namespace WeldaNex{
 					if(_bundleRequestTable[ resInfo._bundleName ] == 0 ){
 
 						Debug.Log("Unload" + resInfo._bundleName );
-						if(_bundleQueTable.Keys.Contains( resInfo._bundleName )) ((AssetBundle)_bundleQueTable[resInfo._bundleName]).Unload(false);
+						if(_bundleQueTable.Keys.Contains( resInfo._bundleName )) _bundleQueTable[resInfo._bundleName].Unload(false);
 						Resources.UnloadUnusedAssets();
 						_bundleQueTable[resInfo._bundleName] = null;
 						_bundleQueTable.Remove(resInfo._bundleName);
