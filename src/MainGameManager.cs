@@ -244,26 +244,26 @@ public class MainGameManager : MainGameBaseBehaviour {
 	}
 
 	private void ReturnTopPage(){
-		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, 2.0f);
+		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, SAAudioManager.DefaultFadeTime);
 		Debug.Log("TOPに戻ります");
 		// changeTopPage must be assigned before the back button is used.
 		changeTopPage();
 	}
 
 	private void ContinueGame(){
-		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, 2.0f);
+		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, SAAudioManager.DefaultFadeTime);
 		Debug.Log("ゲームをコンテニューします");
 		Score.InitScore();
 		SwitchGameSequence(GAME_SEQUENCE.PLAY);
 		SwitchPlaySequence(PLAY_SEQUENCE.FADE_IN);
-		SAAudioManager.Play("RES_ID_BGM_GAME", false, 2.0f);
-		SAAudioManager.Stop("RES_ID_BGM_RESULT", false, 2.0f);
+		SAAudioManager.Play("RES_ID_BGM_GAME", false, SAAudioManager.DefaultFadeTime);
+		SAAudioManager.Stop("RES_ID_BGM_RESULT", false, SAAudioManager.DefaultFadeTime);
 		// The result screen is destroyed last, after the restart has been set up.
 		Destroy(_resultObj);
 	}
 
 	private void AppliPromotion(){
-		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, 2.0f);
+		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, SAAudioManager.DefaultFadeTime);
 		APUnityPluginSetting	apky = new APUnityPluginSetting();
 		apky.setParam(APUnityPluginSetting.iOSAppkey,iOSAppKey);
 		apky.setParam(APUnityPluginSetting.onStatusArea, true);

@@ -75,7 +75,7 @@ public class MainGameOperation : MainGameBaseBehaviour {
 				SetPlayerMotion(PLAYER_MOTION.SUCCESS);
 
 				//SE再生
-				SAAudioManager.Play("RES_ID_SE_SUCCESS", false, 2.0f);
+				SAAudioManager.Play("RES_ID_SE_SUCCESS", false, SAAudioManager.DefaultFadeTime);
 
 				//エフェクト生成
 				if(MainGame.NowBgType == BG_TYPE.CLIFF_NIGHT || MainGame.NowBgType == BG_TYPE.BUILDING){
@@ -92,16 +92,16 @@ public class MainGameOperation : MainGameBaseBehaviour {
 				SetPlayerMotion(PLAYER_MOTION.FAILURE);
 
 				//BGM停止
-				SAAudioManager.Stop("RES_ID_BGM_GAME", false, 2.0f);
+				SAAudioManager.Stop("RES_ID_BGM_GAME", false, SAAudioManager.DefaultFadeTime);
 
 				//ボイス再生
 				int voiceLottery = Random.Range(0,100);
 				if(voiceLottery < 33){
-					SAAudioManager.Play("RES_ID_VOICE_SIMA", false, 2.0f);
+					SAAudioManager.Play("RES_ID_VOICE_SIMA", false, SAAudioManager.DefaultFadeTime);
 				}else if(voiceLottery < 66){
-					SAAudioManager.Play("RES_ID_VOICE_YABE", false, 2.0f);
+					SAAudioManager.Play("RES_ID_VOICE_YABE", false, SAAudioManager.DefaultFadeTime);
 				}else{
-					SAAudioManager.Play("RES_ID_VOICE_A", false, 2.0f);
+					SAAudioManager.Play("RES_ID_VOICE_A", false, SAAudioManager.DefaultFadeTime);
 				}
 				Generator.SetTagetFailureFlg();
 			}

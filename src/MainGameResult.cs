@@ -46,8 +46,8 @@ public class MainGameResult : MonoBehaviour {
 		EventDelegate.Add(_btnBack.onClick, btnBackClicked);
 		EventDelegate.Add(_btnContinue.onClick, btnContinueClicked);
 		EventDelegate.Add(_btnAppliPromotion.onClick, btnAppliPromotionClicked);
-		SAAudioManager.Stop("RES_ID_BGM_GAME",false,2.0f);
-		SAAudioManager.Play("RES_ID_BGM_RESULT",false,2.0f);
+		SAAudioManager.Stop("RES_ID_BGM_GAME",false,SAAudioManager.DefaultFadeTime);
+		SAAudioManager.Play("RES_ID_BGM_RESULT",false,SAAudioManager.DefaultFadeTime);
 		// Start runs after loadCallBack has set Score, so this already includes a record from this
 		// round.
 		int	tempHighScore = PlayerPrefs.GetInt("HIGH_SCORE");

@@ -188,7 +188,7 @@ public class MainGameTarget : MonoBehaviour {
             break;
         case TARGET_ACTION.DROP:
             // DROP leaves _targetSpeed unchanged; Update drives the fall itself.
-            WeldaNex.SAAudioManager.Play("RES_ID_VOICE_SCREAM", false, 2.0f);
+            WeldaNex.SAAudioManager.Play("RES_ID_VOICE_SCREAM", false, WeldaNex.SAAudioManager.DefaultFadeTime);
             break;
         case TARGET_ACTION.BACK:
             timer = 0.38f;

@@ -122,16 +122,16 @@ namespace WeldaNex {
 			}
 		}
 		private void seOpen1() {
-			SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, 2f);
+			SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, SAAudioManager.DefaultFadeTime);
 		}
 		private void seClose1() {
-			SAAudioManager.Play("RES_ID_SE_BUTTON_1_CLOSE", false, 2f);
+			SAAudioManager.Play("RES_ID_SE_BUTTON_1_CLOSE", false, SAAudioManager.DefaultFadeTime);
 		}
 		private void seClose2() {
-			SAAudioManager.Play("RES_ID_SE_BUTTON_2_CLOSE", false, 2f);
+			SAAudioManager.Play("RES_ID_SE_BUTTON_2_CLOSE", false, SAAudioManager.DefaultFadeTime);
 		}
 		private void seOpen2() {
-			SAAudioManager.Play("RES_ID_SE_BUTTON_2_OPEN", false, 2f);
+			SAAudioManager.Play("RES_ID_SE_BUTTON_2_OPEN", false, SAAudioManager.DefaultFadeTime);
 		}
 		protected void playButtonSeSub(string sprtName) {
 			string funcName = "seOpen1";

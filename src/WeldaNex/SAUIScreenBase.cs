@@ -32,7 +32,7 @@ namespace WeldaNex {
 
 		protected override void UIBaseInit() {
 			// BGM starts during base init, before any page is loaded.
-			SAAudioManager.Play(_bgmResID,false, 2f);
+			SAAudioManager.Play(_bgmResID,false, SAAudioManager.DefaultFadeTime);
 		}
 
 		protected override void UIInitEnd() {
