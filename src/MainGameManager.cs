@@ -264,13 +264,13 @@ public class MainGameManager : MainGameBaseBehaviour {
 
 	private void AppliPromotion(){
 		SAAudioManager.Play("RES_ID_SE_BUTTON_1_OPEN", false, SAAudioManager.DefaultFadeTime);
-		APUnityPluginSetting	apky = new APUnityPluginSetting();
-		apky.setParam(APUnityPluginSetting.iOSAppkey,iOSAppKey);
-		apky.setParam(APUnityPluginSetting.onStatusArea, true);
-		apky.setParam(APUnityPluginSetting.orientation, "UIInterfaceOrientationPortrait");
-		apky.setParam(APUnityPluginSetting.isClose, true);
-		apky.setParam(APUnityPluginSetting.AndroidAppKey,AndroidAppKey);
-		APUnityPlugin.ShowAppliPromotionWall(apky);
+		APUnityPluginSetting	setting = new APUnityPluginSetting();
+		setting.setParam(APUnityPluginSetting.iOSAppkey,iOSAppKey);
+		setting.setParam(APUnityPluginSetting.onStatusArea, true);
+		setting.setParam(APUnityPluginSetting.orientation, "UIInterfaceOrientationPortrait");
+		setting.setParam(APUnityPluginSetting.isClose, true);
+		setting.setParam(APUnityPluginSetting.AndroidAppKey,AndroidAppKey);
+		APUnityPlugin.ShowAppliPromotionWall(setting);
 	}
 
 	private void FadeChangeSequence(float time, bool inOut, GAME_SEQUENCE sequence){

@@ -79,10 +79,10 @@ public class MainGameTarget : MonoBehaviour {
         _targetLevelData = new TargetLevelData(_nowTargetLevel);
 
         if(_targetLevelData.getSpecialFlg()) {
-            // num is 0..99, so values 0..6 (a 7% chance) give this target one special action for
+            // lottery is 0..99, so values 0..6 (a 7% chance) give this target one special action for
             // its whole run.
-            int num = Random.Range(0,100);
-            if(num < 7){
+            int lottery = Random.Range(0,100);
+            if(lottery < 7){
                 SpecialActionLottery();
             }
         }
@@ -147,8 +147,8 @@ public class MainGameTarget : MonoBehaviour {
     }
 
     private void ActionLottery(){
-        int num = Random.Range(0,100);
-        TARGET_ACTION loteryAction = _targetLevelData.getNormalActionLottery(num);
+        int lottery = Random.Range(0,100);
+        TARGET_ACTION loteryAction = _targetLevelData.getNormalActionLottery(lottery);
         SwitchTargetAction(loteryAction);
     }
 
@@ -158,8 +158,8 @@ public class MainGameTarget : MonoBehaviour {
     private void SpecialActionLottery(){
         _specialMottionFlg = true;
         _anim.speed = 0;
-        int num = Random.Range(0,100);
-        TARGET_ACTION loteryAction = _targetLevelData.getSpecialActionLottery(num);
+        int lottery = Random.Range(0,100);
+        TARGET_ACTION loteryAction = _targetLevelData.getSpecialActionLottery(lottery);
         SwitchTargetAction(loteryAction);
     }
 

@@ -156,9 +156,9 @@ namespace WeldaNex{
 					if(updateDimension){
 						// MakePixelPerfect may change the enabled flag. It is restored here, and
 						// then the texture is always enabled.
-						bool isFaderIsActive = uiTexture.enabled;
+						bool wasEnabled = uiTexture.enabled;
 						uiTexture.MakePixelPerfect();
-						uiTexture.enabled = isFaderIsActive;
+						uiTexture.enabled = wasEnabled;
 					}
 					uiTexture.enabled = true;
 				}
@@ -190,9 +190,9 @@ namespace WeldaNex{
 					uiSprite.atlas = ( newObj as GameObject ).GetComponent<UIAtlas>();
 					uiSprite.spriteName = resInfo._resourceName;
 					if(updateDimension){
-						bool isFaderIsActive = uiSprite.enabled;
+						bool wasEnabled = uiSprite.enabled;
 						uiSprite.MakePixelPerfect();
-						uiSprite.enabled = isFaderIsActive;
+						uiSprite.enabled = wasEnabled;
 					}
 					uiSprite.enabled = true;
 				}
