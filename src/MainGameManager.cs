@@ -121,8 +121,7 @@ public class MainGameManager : MainGameBaseBehaviour {
 				}else{
 					_startTimer -= Time.deltaTime * 2.0f;
 					// Ceiling shows 3, 2, 1 while the timer is above 0; for example, 2.4 shows 3.
-					string	tempLabel = ((int)System.Math.Ceiling(_startTimer)).ToString();
-					_startLabel.text = tempLabel;
+					_startLabel.text = ((int)System.Math.Ceiling(_startTimer)).ToString();
 					if(_startTimer <= 0.0f){
 						_startLabel.text = string.Empty;
 						SwitchPlaySequence(PLAY_SEQUENCE.PLAY_GAME);

@@ -62,11 +62,7 @@ public class MainGameOperation : MainGameBaseBehaviour {
 			if(_mainGameplayer.HitFlg == true){
 
 				//ターゲットをオブジェクト破棄
-				GameObject	tempObj;
-				MainGameTarget	targetObj;
-				tempObj = Generator.CurrentTarget;
-				targetObj = tempObj.GetComponent<MainGameTarget>();
-				targetObj.DeleteTarget();
+				Generator.CurrentTarget.GetComponent<MainGameTarget>().DeleteTarget();
 				//スコア計算
 				Score.AddScore();
 				_mainGameplayer.HitFlg = false;

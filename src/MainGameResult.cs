@@ -50,8 +50,7 @@ public class MainGameResult : MonoBehaviour {
 		SAAudioManager.Play("RES_ID_BGM_RESULT",false,SAAudioManager.DefaultFadeTime);
 		// Start runs after loadCallBack has set Score, so this already includes a record from this
 		// round.
-		int	tempHighScore = PlayerPrefs.GetInt("HIGH_SCORE");
-		_highScore.text = "HIGH SCORE : " + tempHighScore.ToString() + "回";
+		_highScore.text = "HIGH SCORE : " + PlayerPrefs.GetInt("HIGH_SCORE").ToString() + "回";
 	}
 	
 	// Update is called once per frame

@@ -68,11 +68,9 @@ namespace WeldaNex
 
 		public static string GetCurrentBGMResID()
 		{
-			string currentResID = (SAAudioManager.Instance._currentBGMPlayer == null)
+			return (SAAudioManager.Instance._currentBGMPlayer == null)
 				? string.Empty
 					:SAAudioManager.Instance._currentBGMPlayer.ResID;
-
-			return currentResID;
 		}
 
 		public static SAAudioPlayer GetCurrentBGMPlayer()

@@ -157,10 +157,7 @@ namespace WeldaNex
 		/// <returns>全レコードの辞書.</returns>
 		protected Dictionary<int, Dictionary<string, string>> getAll()
 		{
-			Dictionary<int, Dictionary<string, string>> retTable = new Dictionary<int, Dictionary<string, string>>();
-			retTable = SADataManager.execSelectSQL(DBFileKind, AllQuery, null);
-
-			return retTable;
+			return SADataManager.execSelectSQL(DBFileKind, AllQuery, null);
 		}
 		#endregion
 

@@ -17,10 +17,9 @@ namespace WeldaNex
 		public static T Instance{
 			get{
 				if( _instance == null ){
-					System.Type t = typeof( T );
 					// The result is cached. If no object exists, this returns null and searches
 					// again on the next call.
-					_instance = (T)FindObjectOfType(t);
+					_instance = (T)FindObjectOfType(typeof( T ));
 				}
 				return _instance;
 			}
