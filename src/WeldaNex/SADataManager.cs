@@ -231,8 +231,6 @@ namespace WeldaNex
 			return SAGameSettings.Instance.GetCurrentDBURL() + GetDBFileName(kind);
 		}
 
-		#region --- Complete
-
 		/// <summary>
         /// DBが起動済みかどうか
         /// </summary>
@@ -293,8 +291,6 @@ namespace WeldaNex
 				Debug.Log("Download Faild DB." + dbkind + " error :" + www.error);
 			}
 		}
-
-		#endregion
 
 		#region --- SQLiteQueryラップ
 		/// <summary>
